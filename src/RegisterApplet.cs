@@ -607,7 +607,7 @@ namespace Welririx.Cashiering
 			oResult+=SetControlValue("EBExpireDate", "");
 			oResult+=SetControlValue("EBLocation", "");
             oResult+=SetControlValue("HTMLComments1", "");
-			oResult+=SetControlAttribute("cbApplyExtraAsOverPayment","Checked",false);
+			oResult+=SetControlAttribute("cbOverpayments","Checked",false);
             ClearTenderTypeSetup();
 
             IsUsingTemplate = true;

@@ -643,13 +643,12 @@ namespace Welririx.Cashiering
             }
             else
             {
-                // The flag is computed before SetMerchantAccount reads the dropdowns into the
-                // register. The merchant account comparison therefore uses the register's account
-                // keys as they were before this save, not the ones just picked on screen.
-                oRegInfo.IsUsingRegisterGroup = CheckIfUsingTemplate(oRegInfo);
                 // The register is saved only if every merchant account was applied successfully. A
                 // failed lookup stops the update and returns that failure.
                 result = SetMerchantAccount(oRegInfo);
+                // The flag is computed after SetMerchantAccount reads the dropdowns into the
+                // register, so the comparison uses the accounts just picked on screen.
+                oRegInfo.IsUsingRegisterGroup = CheckIfUsingTemplate(oRegInfo);
 
                 if (result.IsSuccess)
                 {
