@@ -27,15 +27,15 @@ namespace Welririx.Cashiering.Tests
 
 			b.Post("btnRegisterGroup");
 			Assert.Equal(new[] { "Front Office", "Cafeteria" }, b.Column(1));
-			b.Post("grdRegisterGroups=1").Post("btnSelect");
+			b.Post("grdRegisterGroups=0").Post("btnSelect");
 			Assert.Equal("Register Setup", b.Title);
-			Assert.Equal("Cafeteria", b.Value("ebRegisterGroup"));
-			Assert.Equal("on", b.Value("cbIsDebitAllowed"));
-			Assert.Null(b.Value("cbIsCheckAllowed"));
-			Assert.Equal("5", b.Value("ddbCreditMA"));
+			Assert.Equal("Front Office", b.Value("ebRegisterGroup"));
+			Assert.Equal("on", b.Value("cbIsCheckOpenCashDrawer"));
+			Assert.Null(b.Value("cbIsEscrowAllowed"));
+			Assert.Equal("4", b.Value("ddbCreditMA"));
 
 			string id = "HT-" + DateTime.Now.Ticks % 1000000;
-			b.Post("btnSave", "EBRegisterID", id, "EBLocation", "Hall", "CBHasCardReader", "on", "ddbCheckMA", "2");
+			b.Post("btnSave", "EBRegisterID", id, "EBLocation", "Hall", "CBHasCardReader", "on", "ddbCheckMA", "5");
 			Assert.Equal("Register Setup Summary", b.Title);
 			Assert.Contains(id, b.Html);
 
@@ -44,10 +44,10 @@ namespace Welririx.Cashiering.Tests
 			Assert.True(oStored.GetRegistersByRegisterID(Browser.SiteUser.GetProvider(), id, ref ds).IsSuccess);
 			oStored.CashRegisterKey = Converter.CastToInt(ds.Tables[0].Rows[0]["CASHREGISTERKEY"]);
 			oStored.LoadByKey();
-			Assert.Equal("Cafeteria", oStored.RegisterGroupSetupKey.RegisterGroup);
-			Assert.True(oStored.HasCardReader && oStored.DebitSetup.IsTenderAllowed && !oStored.CheckSetup.IsTenderAllowed);
-			Assert.Equal(2, oStored.CheckSetup.MerchantAccountKey.MerchantAccountKey);
-			Assert.Equal(5, oStored.CreditSetup.MerchantAccountKey.MerchantAccountKey);
+			Assert.Equal("Front Office", oStored.RegisterGroupSetupKey.RegisterGroup);
+			Assert.True(oStored.HasCardReader && oStored.CheckSetup.IsOpendrawerOnTransaction && !oStored.EscrowSetup.IsTenderAllowed);
+			Assert.Equal(5, oStored.CheckSetup.MerchantAccountKey.MerchantAccountKey);
+			Assert.Equal(4, oStored.CreditSetup.MerchantAccountKey.MerchantAccountKey);
 			Assert.True(oStored.IsUsingRegisterGroup);
 
 			b.Post("button3");
