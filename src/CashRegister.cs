@@ -96,14 +96,7 @@ namespace Welririx.Cashiering
 		/// </summary>
 		public Result GetRegistersByRegisterID(DataProvider provider, string registerId, ref DataSet ds)
 		{
-			DBOperativeCollection where = new DBOperativeCollection();
-			where.Add(new IDOperativeByCommonID("Cashiering", "CASHREGISTER.REGISTERID", ComparisonOperator.Equal, registerId));
-			DataTable oTable = provider.Select(new DBOperativeCollection(), where);
-			if (oTable.Rows.Count == 0)
-				return Result.NoDataFound;
-			ds = new DataSet();
-			ds.Tables.Add(oTable);
-			return Result.Success;
+			return SelectInto(provider, "REGISTERID", registerId, ref ds);
 		}
 	}
 
@@ -160,7 +153,7 @@ namespace Welririx.Cashiering
 		/// </summary>
 		public Result Load()
 		{
-			DataTable oTable = Select("REGISTERGROUP", RegisterGroup);
+			DataTable oTable = Select(m_User.GetProvider(), "REGISTERGROUP", RegisterGroup);
 			return oTable.Rows.Count > 0 ? Fill(oTable.Rows[0]) : Result.NoDataFound;
 		}
 
@@ -170,14 +163,7 @@ namespace Welririx.Cashiering
 		public Result GetRegisterGroupByName(WelririxUser user, string registerGroup, ref DataSet ds)
 		{
 			ds = null;
-			DBOperativeCollection where = new DBOperativeCollection();
-			where.Add(new IDOperativeByCommonID("Cashiering", "REGISTERGROUPSETUP.REGISTERGROUP", ComparisonOperator.Equal, registerGroup));
-			DataTable oTable = user.GetProvider().Select(new DBOperativeCollection(), where);
-			if (oTable.Rows.Count == 0)
-				return Result.NoDataFound;
-			ds = new DataSet();
-			ds.Tables.Add(oTable);
-			return Result.Success;
+			return SelectInto(user.GetProvider(), "REGISTERGROUP", registerGroup, ref ds);
 		}
 	}
 

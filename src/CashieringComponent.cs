@@ -38,11 +38,24 @@ namespace Welririx.Cashiering
 			set { GetType().GetProperty(GetType().Name + "Key").SetValue(this, value, null); }
 		}
 
-		protected DataTable Select(string column, object value)
+		protected DataTable Select(DataProvider provider, string column, object value)
 		{
 			DBOperativeCollection where = new DBOperativeCollection();
 			where.Add(new IDOperativeByCommonID("Cashiering", Table + "." + column, ComparisonOperator.Equal, value));
-			return m_User.GetProvider().Select(new DBOperativeCollection(), where);
+			return provider.Select(new DBOperativeCollection(), where);
+		}
+
+		/// <summary>
+		/// Fills ds with the rows whose column equals value; NoDataFound, ds untouched, when none.
+		/// </summary>
+		protected Result SelectInto(DataProvider provider, string column, object value, ref DataSet ds)
+		{
+			DataTable oTable = Select(provider, column, value);
+			if (oTable.Rows.Count == 0)
+				return Result.NoDataFound;
+			ds = new DataSet();
+			ds.Tables.Add(oTable);
+			return Result.Success;
 		}
 
 		#region Load
@@ -82,7 +95,7 @@ namespace Welririx.Cashiering
 
 		public virtual Result LoadByKey()
 		{
-			DataTable oTable = Select(Table + "KEY", Key);
+			DataTable oTable = Select(m_User.GetProvider(), Table + "KEY", Key);
 			return oTable.Rows.Count > 0 ? Fill(oTable.Rows[0]) : Result.NoDataFound;
 		}
 

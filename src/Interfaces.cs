@@ -18,6 +18,19 @@ namespace Welririx.Cashiering
 		IMerchantAccount MerchantAccountKey { get; set; }
 	}
 
+	/// <summary>
+	/// The six tender setups of a register or a register group.
+	/// </summary>
+	public interface ITenderTypeSetups
+	{
+		ITenderTypeSetup CheckSetup { get; }
+		ITenderTypeSetup DebitSetup { get; }
+		ITenderTypeSetup CreditSetup { get; }
+		ITenderTypeSetup CashSetup { get; }
+		ITenderTypeSetup EscrowSetup { get; }
+		ITenderTypeSetup MiscSetup { get; }
+	}
+
 	public interface IMerchantAccount
 	{
 		int MerchantAccountKey { get; set; }
@@ -31,17 +44,11 @@ namespace Welririx.Cashiering
 		Result Load(DBOperativeCollection where);
 	}
 
-	public interface IRegisterGroupSetup
+	public interface IRegisterGroupSetup : ITenderTypeSetups
 	{
 		int RegisterGroupSetupKey { get; set; }
 		string RegisterGroup { get; set; }
 		AccessItem AccessItem { get; }
-		ITenderTypeSetup CheckSetup { get; }
-		ITenderTypeSetup DebitSetup { get; }
-		ITenderTypeSetup CreditSetup { get; }
-		ITenderTypeSetup CashSetup { get; }
-		ITenderTypeSetup EscrowSetup { get; }
-		ITenderTypeSetup MiscSetup { get; }
 		Result LoadByKey();
 		Result Load();
 		Result GetRegisterGroupByName(WelririxUser user, string registerGroup, ref DataSet ds);
@@ -65,7 +72,7 @@ namespace Welririx.Cashiering
 		Result Add(IRegisterHardwareSetup setup);
 	}
 
-	public interface ICashRegister
+	public interface ICashRegister : ITenderTypeSetups
 	{
 		int CashRegisterKey { get; set; }
 		string RegisterID { get; set; }
@@ -80,12 +87,6 @@ namespace Welririx.Cashiering
 		bool IsUsingRegisterGroup { get; set; }
 		bool AutoLoad { get; set; }
 		IRegisterGroupSetup RegisterGroupSetupKey { get; set; }
-		ITenderTypeSetup CheckSetup { get; }
-		ITenderTypeSetup DebitSetup { get; }
-		ITenderTypeSetup CreditSetup { get; }
-		ITenderTypeSetup CashSetup { get; }
-		ITenderTypeSetup EscrowSetup { get; }
-		ITenderTypeSetup MiscSetup { get; }
 		IRegisterHardwareSetupCollection RegisterHardwareSetups { get; }
 		Result Clear();
 		Result LoadByKey();
