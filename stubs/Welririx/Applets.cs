@@ -238,6 +238,11 @@ namespace Welririx.UI.Web
 
 		public string PagePath
 		{
+			get { return ApplicationPath; }
+		}
+
+		internal static string ApplicationPath
+		{
 			get { return (HttpRuntime.AppDomainAppVirtualPath ?? "").TrimEnd('/'); }
 		}
 

@@ -258,7 +258,7 @@ namespace Welririx.UI.Web.Controls
 			AppletSession oSession = AppletSession.Current;
 			VisualApplet oTop = oSession.Top;
 			if (oTop == null || oTop.ViewUrl == null)
-				m_sRedirect = (HttpRuntime.AppDomainAppVirtualPath ?? "").TrimEnd('/') + "/Applet.axd";
+				m_sRedirect = VisualApplet.ApplicationPath + "/Applet.axd";
 			else if (oTop != Applet || oTop.IsNewView)
 				m_sRedirect = oTop.ViewUrl;
 			if (m_sRedirect != null)
