@@ -46,6 +46,7 @@
 	<w:EditBox ID="ebMachineName" runat="server" Label="Machine name" />
 	<w:EditBox ID="ebMacID" runat="server" Label="MAC ID" />
 	<w:EditBox ID="ebCPUSeial" runat="server" Label="CPU serial" />
+	<w:HardwareDetector ID="DetectRegHardware" runat="server" Text="Detect" Event="OnReturnDetectRegHardware" />
 	<w:Grid ID="gdPOSHardware" runat="server" DataSource="CashRegister.RegisterHardwareSetups">
 		<w:GridColumn ID="colMachineName" runat="server" Bind="RegisterHardwareSetup.MachineName" HeaderText="Machine name" />
 		<w:GridColumn ID="colMacID" runat="server" Bind="RegisterHardwareSetup.MacID" HeaderText="MAC ID" />

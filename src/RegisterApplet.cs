@@ -153,7 +153,7 @@ namespace Welririx.Cashiering
 				try
 				{
 					ICashRegister oReg = (ICashRegister)CompList.GetByID(m_Register);
-					oReg.RegisterID.ToUpper();
+					oReg.RegisterID = oReg.RegisterID.ToUpper();
 					oResult = DoesRegisterExist(oReg.RegisterID);
 					if(oResult.IsSuccess && !oResult.IsNoDataFound)
 					{

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Linq;
 using Welririx.Core;
-using Welririx.UI.Web;
 using Xunit;
 
 namespace Welririx.Cashiering.Tests
@@ -10,6 +9,19 @@ namespace Welririx.Cashiering.Tests
 	public class RegisterSetupTests
 	{
 		private const string Start = "Applet.axd?name=Welririx.Cashiering.RegisterApplet";
+
+		/// <summary>
+		/// The register of that ID as the served site stored it.
+		/// </summary>
+		private static CashRegister Stored(string id)
+		{
+			DataSet ds = null;
+			CashRegister oStored = new CashRegister(Browser.SiteUser);
+			Assert.True(oStored.GetRegistersByRegisterID(Browser.SiteUser.GetProvider(), id, ref ds).IsSuccess);
+			oStored.CashRegisterKey = Converter.CastToInt(ds.Tables[0].Rows[0]["CASHREGISTERKEY"]);
+			oStored.LoadByKey();
+			return oStored;
+		}
 
 		[Fact]
 		public void SetupPicksAGroupSavesTheRegisterAndShowsItsSummary()
@@ -39,11 +51,7 @@ namespace Welririx.Cashiering.Tests
 			Assert.Equal("Register Setup Summary", b.Title);
 			Assert.Contains(id, b.Html);
 
-			DataSet ds = null;
-			CashRegister oStored = new CashRegister(Browser.SiteUser);
-			Assert.True(oStored.GetRegistersByRegisterID(Browser.SiteUser.GetProvider(), id, ref ds).IsSuccess);
-			oStored.CashRegisterKey = Converter.CastToInt(ds.Tables[0].Rows[0]["CASHREGISTERKEY"]);
-			oStored.LoadByKey();
+			CashRegister oStored = Stored(id);
 			Assert.Equal("Front Office", oStored.RegisterGroupSetupKey.RegisterGroup);
 			Assert.True(oStored.HasCardReader && oStored.CheckSetup.IsOpendrawerOnTransaction && !oStored.EscrowSetup.IsTenderAllowed);
 			Assert.Equal(5, oStored.CheckSetup.MerchantAccountKey.MerchantAccountKey);
@@ -67,7 +75,7 @@ namespace Welririx.Cashiering.Tests
 		{
 			Browser b = new Browser().Get(Start).Post("btnSave");
 			Assert.Equal("Register ID is required.", b.Messages);
-			b.Post("btnSave", "EBRegisterID", "FO-01", "ebRegisterGroup", "Cafeteria");
+			b.Post("btnSave", "EBRegisterID", "fo-01", "ebRegisterGroup", "Cafeteria");
 			Assert.Equal("Found Existing Register", b.Messages);
 			b.Post("btnSave", "EBRegisterID", "ZZ-UNKNOWN", "ebRegisterGroup", "Nowhere");
 			Assert.Equal("Register Group entered is invalid", b.Messages);
@@ -75,25 +83,20 @@ namespace Welririx.Cashiering.Tests
 		}
 
 		[Fact]
-		public void DetectedHardwareIsAddedToTheRegisterAndStoredWithIt()
+		public void DetectedHardwareFillsTheGridAndIsStoredWithTheUpperCasedRegister()
 		{
-			Welririx.User.WelririxUser oUser = Fresh.Database();
-			AppletSession oSession = new AppletSession();
-			Assert.True(oSession.Start("Welririx.Cashiering.RegisterApplet", null).IsSuccess);
-			RegisterApplet oApplet = (RegisterApplet)oSession.Top;
-			RegisterHardwareSetupCollection oDetected = new RegisterHardwareSetupCollection(oUser);
-			RegisterHardwareSetup oHardware = new RegisterHardwareSetup(oUser);
-			oHardware.MachineName = "TILL-7";
-			oDetected.Add(oHardware);
-			Assert.True(oApplet.OnReturnDetectRegHardware(oDetected).IsSuccess);
+			Browser b = new Browser().Get(Start);
+			b.Post("DetectRegHardware", "ebMachineName", "TILL-7", "ebMacID", "00:11:22:33:44:55", "ebCPUSeial", "CPU-7");
+			Assert.Equal(new[] { "TILL-7" }, b.Column(0));
+			b.Post("DetectRegHardware", "ebMachineName", "TILL-8");
+			Assert.Equal(new[] { "TILL-7", "TILL-8" }, b.Column(0));
 
-			ICashRegister oRegister = (ICashRegister)oApplet.CompList.GetByID("CashRegister");
-			oRegister.RegisterID = "HW-1";
-			Assert.True(oRegister.Add().IsSuccess);
-			CashRegister oStored = new CashRegister(oUser);
-			oStored.CashRegisterKey = oRegister.CashRegisterKey;
-			oStored.LoadByKey();
-			Assert.Equal(new[] { "TILL-7" }, oStored.RegisterHardwareSetups.Cast<IRegisterHardwareSetup>().Select(h => h.MachineName));
+			string id = "hw-" + DateTime.Now.Ticks % 1000000;
+			b.Post("btnSave", "EBRegisterID", id, "ebRegisterGroup", "Front Office");
+			Assert.Equal("Register Setup Summary", b.Title);
+			Assert.Contains(id.ToUpper(), b.Html);
+			Assert.Equal(new[] { "TILL-7:CPU-7", "TILL-8:CPU-7" }, Stored(id.ToUpper()).RegisterHardwareSetups.Cast<IRegisterHardwareSetup>()
+				.Select(h => h.MachineName + ":" + h.CPUSerial));
 		}
 	}
 }

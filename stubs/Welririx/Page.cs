@@ -232,15 +232,16 @@ namespace Welririx.UI.Web.Controls
 		}
 
 		/// <summary>
-		/// Calls the attached applet's public method of that name; parameters get defaults.
+		/// Calls the attached applet's public method of that name; parameters get defaults, a params
+		/// parameter gets values.
 		/// </summary>
-		internal void RaiseAppletEvent(string method)
+		internal void RaiseAppletEvent(string method, params object[] values)
 		{
 			MethodInfo oMethod = Applet == null ? null : Applet.GetType().GetMethods().FirstOrDefault(m => m.Name == method);
 			if (oMethod == null)
 				return;
 			object[] args = oMethod.GetParameters().Select(p => p.IsDefined(typeof(ParamArrayAttribute), false)
-				? Array.CreateInstance(p.ParameterType.GetElementType(), 0)
+				? (values.Length > 0 ? values : Array.CreateInstance(p.ParameterType.GetElementType(), 0))
 				: p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray();
 			try
 			{
@@ -280,8 +281,11 @@ namespace Welririx.UI.Web.Controls
 			HeaderTitle = HeaderTitle ?? Applet.ViewTitle;
 			if (Header != null)
 				Header.Title = HeaderTitle;
-			if (Form != null)
-				Form.Controls.AddAt(0, new LiteralControl("<h1>" + HttpUtility.HtmlEncode(HeaderTitle) + "</h1>" + oSession.TakeMessagesHtml()));
+			if (Form == null)
+				return;
+			Form.Controls.AddAt(0, new LiteralControl("<h1>" + HttpUtility.HtmlEncode(HeaderTitle) + "</h1>" + oSession.TakeMessagesHtml()));
+			// The applet checks Required boxes (ValidatePageControls); the browser must not hold the form back.
+			Form.Attributes["novalidate"] = "novalidate";
 		}
 
 		protected override void Render(HtmlTextWriter writer)
