@@ -67,7 +67,8 @@ namespace Welririx.Cashiering.Tests
 		}
 
 		/// <summary>
-		/// What the form would post: text and hidden inputs, checked boxes, chosen options, text areas.
+		/// What the form would post: text and hidden inputs, checked boxes, chosen options, text areas (less
+		/// the one newline a browser drops after the tag).
 		/// </summary>
 		public Dictionary<string, string> Fields()
 		{
@@ -87,7 +88,7 @@ namespace Welririx.Cashiering.Tests
 				fields[m.Groups[1].Value] = selected.Success ? selected.Groups[1].Value : options.FirstOrDefault();
 			}
 			foreach (Match m in Regex.Matches(Html, "<textarea [^>]*name=\"([^\"]*)\"[^>]*>(.*?)</textarea>", RegexOptions.Singleline))
-				fields[m.Groups[1].Value] = HttpUtility.HtmlDecode(m.Groups[2].Value.Trim());
+				fields[m.Groups[1].Value] = HttpUtility.HtmlDecode(Regex.Replace(m.Groups[2].Value, "^\r?\n", ""));
 			return fields;
 		}
 

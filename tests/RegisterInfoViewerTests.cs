@@ -37,6 +37,30 @@ namespace Welririx.Cashiering.Tests
 		}
 
 		[Fact]
+		public void AGroupPickedWithoutACheckAccountBlanksTheListAndCommentsSurviveUpdate()
+		{
+			Browser b = new Browser().Get(Start + "1");
+			Assert.Equal("2", b.Value("ddbCheckMA"));
+			b.Post("btnRegisterGroup").Post("grdRegisterGroups=1").Post("btnSelect");
+			Assert.Equal("Cafeteria", b.Value("ebRegisterGroup"));
+			Assert.Equal("none", b.Value("ddbCheckMA"));
+			b.Post("btnUpdate");
+			Assert.Equal("Record updated.", b.Messages);
+
+			CashRegister oStored = new CashRegister(Browser.SiteUser);
+			oStored.CashRegisterKey = 1;
+			oStored.LoadByKey();
+			Assert.Equal(2, oStored.RegisterGroupSetupKey.RegisterGroupSetupKey);
+			Assert.Equal(0, oStored.CheckSetup.MerchantAccountKey.MerchantAccountKey);
+			Assert.True(oStored.IsUsingRegisterGroup);
+			Assert.Equal("Main counter", oStored.Comments);
+
+			// Back to Front Office, as seeded, for the lookup test's Cafeteria list.
+			b.Post("btnRegisterGroup").Post("grdRegisterGroups=0").Post("btnSelect").Post("btnUpdate");
+			Assert.Equal("Record updated.", b.Messages);
+		}
+
+		[Fact]
 		public void CheckIfUsingTemplateComparesTendersAndMerchantAccounts()
 		{
 			WelririxUser oUser = Fresh.Database();

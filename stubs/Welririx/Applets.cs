@@ -207,6 +207,7 @@ namespace Welririx.UI.Web
 	public class VisualApplet
 	{
 		private readonly Hashtable m_State = new Hashtable();
+		// The values the applet set since the last render, by control id, in the order set.
 		internal Hashtable ControlSets = new Hashtable();
 		internal Hashtable Snapshot = new Hashtable();
 		internal AppletSession Session = new AppletSession();
@@ -414,7 +415,9 @@ namespace Welririx.UI.Web
 		public Result SetControlValue(string id, string value)
 		{
 			Control oControl = FindControl(id);
-			ControlSets[id] = value;
+			if (!ControlSets.ContainsKey(id))
+				ControlSets[id] = new ArrayList();
+			((ArrayList)ControlSets[id]).Add(value);
 			VContext.ControlValues[oControl != null ? oControl.ClientID : id] = value;
 			if (oControl != null)
 				Page.ApplyValue(oControl, value);

@@ -54,6 +54,17 @@ namespace Welririx.UI.Web.Controls
 		{
 			TextMode = TextBoxMode.MultiLine;
 		}
+
+		/// <summary>
+		/// The text exactly, after the one newline a browser drops, so that it posts back what is stored
+		/// (ASP.NET's own indents it).
+		/// </summary>
+		protected override void Render(HtmlTextWriter writer)
+		{
+			RenderBeginTag(writer);
+			writer.Write("\r\n" + HttpUtility.HtmlEncode(Text));
+			RenderEndTag(writer);
+		}
 	}
 
 	public class CheckBox : System.Web.UI.WebControls.CheckBox, IViewControl
@@ -110,12 +121,16 @@ namespace Welririx.UI.Web.Controls
 			Items.Add(new ListItem(item.Text, item.Value));
 		}
 
+		/// <summary>
+		/// Selects the item of that value; a value it doesn't hold leaves the choice as it is.
+		/// </summary>
 		internal void Select(string value)
 		{
-			ClearSelection();
 			ListItem oItem = Items.FindByValue(value);
-			if (oItem != null)
-				oItem.Selected = true;
+			if (oItem == null)
+				return;
+			ClearSelection();
+			oItem.Selected = true;
 		}
 
 		private ListItem Chosen

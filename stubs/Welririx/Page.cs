@@ -275,8 +275,12 @@ namespace Welririx.UI.Web.Controls
 			}
 			foreach (Command oCommand in m_Commands)
 				oCommand.Execute(this);
-			foreach (DictionaryEntry de in new Hashtable(Applet.ControlSets))
-				Applet.SetControlValue((string)de.Key, (string)de.Value);
+			// Each set again, in order: a DropDownBox keeps the last value it holds.
+			Hashtable oSets = Applet.ControlSets;
+			Applet.ControlSets = new Hashtable();
+			foreach (DictionaryEntry de in oSets)
+				foreach (string sValue in (ArrayList)de.Value)
+					Applet.SetControlValue((string)de.Key, sValue);
 			Applet.ControlSets.Clear();
 			HeaderTitle = HeaderTitle ?? Applet.ViewTitle;
 			if (Header != null)
