@@ -280,7 +280,7 @@ namespace Welririx.Cashiering
 									grdRows.RemoveAt(i);
 									//lets try this again, but for the entire collection this time
 									//since it is possible we have more than one item to remove.
-									i = 0;
+									i = -1;
 								}
 							}
 						}
@@ -319,7 +319,7 @@ namespace Welririx.Cashiering
 										grdRows.RemoveAt(i);
 										//lets try this again, but for the entire collection this time
 										//since it is possible we have more than one item to remove.
-										i = 0;
+										i = -1;
 									}
 								}
 							}

@@ -501,7 +501,7 @@ namespace Welririx.Cashiering
                 }
                 else
                 {
-                    oResult = oReg.CreditSetup.MerchantAccountKey.Clear();
+                    oResult += oReg.CreditSetup.MerchantAccountKey.Clear();
                 }
 
                 //Debit
@@ -521,7 +521,7 @@ namespace Welririx.Cashiering
                 }
                 else
                 {
-                    oResult = oReg.DebitSetup.MerchantAccountKey.Clear();
+                    oResult += oReg.DebitSetup.MerchantAccountKey.Clear();
                 }
                 
             }

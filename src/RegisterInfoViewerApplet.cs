@@ -73,9 +73,9 @@ namespace Welririx.Cashiering
                 result += InitInfoViewer(nKey, m_Register);
 				ICashRegister oCashRegister = (ICashRegister)CompList.GetByID(m_Register);
                 oCashRegister.CashRegisterKey = nKey;
-				// This assignment replaces the result from InitInfoViewer, so an earlier error is
-				// dropped here. The window opens only when the load succeeds.
-				result = oCashRegister.LoadByKey();
+				// The load's result is added to InitInfoViewer's, so an earlier error is kept. The
+				// window opens only when both succeed.
+				result += oCashRegister.LoadByKey();
                 if (result.IsSuccess)
                 {
                     result += OpenWindow(
@@ -278,8 +278,8 @@ namespace Welririx.Cashiering
 
                 #region Set Credit Merchant Account
                 // The Credit and Debit lookups run only when the previous step succeeded. A
-                // failure in an earlier step is kept and returned. The clear branches, however,
-                // run whatever the previous result was and overwrite it.
+                // failure in an earlier step is kept and returned. The clear branches run whatever
+                // the previous result was and add their result to it.
                 if (strMAValueCredit.Trim() != "" && strMAValueCredit.IndexOf("none") == -1)
                 {
                     if (result.IsSuccess)
@@ -297,7 +297,7 @@ namespace Welririx.Cashiering
                 }
                 else
                 {
-                    result = oReg.CreditSetup.MerchantAccountKey.Clear();
+                    result += oReg.CreditSetup.MerchantAccountKey.Clear();
                 }
                 #endregion
 
@@ -319,7 +319,7 @@ namespace Welririx.Cashiering
                 }
                 else
                 {
-                    result = oReg.DebitSetup.MerchantAccountKey.Clear();
+                    result += oReg.DebitSetup.MerchantAccountKey.Clear();
                 }
                 #endregion
             }

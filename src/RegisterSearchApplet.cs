@@ -250,8 +250,8 @@ namespace Welririx.Cashiering
             if (oGridState != null)
             {
                 // Refresh runs on every path, so an empty or failed search shows an empty grid.
-                // Its result replaces any earlier res, including a failure.
-                res = oGridState.Refresh(true);
+                // Its result is added to any earlier res, so a failure is kept.
+                res += oGridState.Refresh(true);
             }
 
             return res;
