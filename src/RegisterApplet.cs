@@ -58,7 +58,7 @@ namespace Welririx.Cashiering
 		#endregion
 
 		
-		#region AppeletConstructor
+		#region AppletConstructor
 		public RegisterApplet()
 		{
 		}
@@ -250,7 +250,7 @@ namespace Welririx.Cashiering
             if (oCashRegister.DebitSetup.IsOpendrawerOnTransaction != oCashRegister.RegisterGroupSetupKey.DebitSetup.IsOpendrawerOnTransaction)
                 bUsingTemplate = false;
 
-            //No Check if Credi Allowed
+            //No Check if Credit Allowed
             if (oCashRegister.CreditSetup.IsTenderAllowed != oCashRegister.RegisterGroupSetupKey.CreditSetup.IsTenderAllowed)
                 bUsingTemplate = false;
             
@@ -657,8 +657,8 @@ namespace Welririx.Cashiering
 				IRegisterGroupSetup oRGS = (IRegisterGroupSetup)NewComponent("Welririx.Cashiering.RegisterGroupSetup", CurrentUser);
 				if(oRGS != null && oReg != null)
 				{
-					int PlayerID = Converter.CastToInt(key[0]);
-					oRGS.RegisterGroupSetupKey = PlayerID;
+					int nKey = Converter.CastToInt(key[0]);
+					oRGS.RegisterGroupSetupKey = nKey;
 					oResult = oRGS.LoadByKey();
 					if(oResult.IsSuccess)
 					{	
