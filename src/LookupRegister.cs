@@ -83,12 +83,12 @@ namespace Welririx.Cashiering
 			if (result.IsSuccess)
 			{	//get the register group setup records
 				DBOperativeCollection ops = new DBOperativeCollection();
-				IRegisterGroupSetupCollection registerCollection =
+				IRegisterGroupSetupCollection registerGroupCollection =
 					(IRegisterGroupSetupCollection)NewComponent("Welririx.Cashiering.RegisterGroupSetupCollection", CurrentUser);
-				result += registerCollection.Load(true);
+				result += registerGroupCollection.Load(true);
 				//go through each record gathering the access id's of those that the current user does
 				//not have access to
-				foreach (IRegisterGroupSetup iSetup in registerCollection)
+				foreach (IRegisterGroupSetup iSetup in registerGroupCollection)
 				{
 					//if the user does not have access to this item
 					if (!CurrentUser.HasAccess(iSetup.AccessItem.AccessId))
@@ -133,8 +133,8 @@ namespace Welririx.Cashiering
 						IEnumerator p = OldState.SelectedRows.GetEnumerator();
 						while (p.MoveNext())
 						{
-							GridState.GridRow gs = (GridState.GridRow)p.Current;
-							foreach (GridState.GridCell item in gs.Cells)
+							GridState.GridRow row = (GridState.GridRow)p.Current;
+							foreach (GridState.GridCell item in row.Cells)
 							{
 								if (item.Column.ID != null &&
 									item.Column.Bind.CompareTo("CashRegister.CashRegisterKey") == 0)
@@ -172,12 +172,12 @@ namespace Welririx.Cashiering
 		{
 			Result result = Result.Success;
 			DBOperativeCollection ops = new DBOperativeCollection();
-			IRegisterGroupSetupCollection registerCollection =
+			IRegisterGroupSetupCollection registerGroupCollection =
 				(IRegisterGroupSetupCollection)NewComponent("Welririx.Cashiering.RegisterGroupSetupCollection", CurrentUser);
-			result += registerCollection.Load(true);
+			result += registerGroupCollection.Load(true);
 			//go through each record gathering the access id's of those that the current user does
 			//not have access to
-			foreach (IRegisterGroupSetup iSetup in registerCollection)
+			foreach (IRegisterGroupSetup iSetup in registerGroupCollection)
 			{
 				//if the user does not have access to this item
 				if (!CurrentUser.HasAccess(iSetup.AccessItem.AccessId))
@@ -230,8 +230,8 @@ namespace Welririx.Cashiering
 			// group box. With no arguments, the box is left as it was.
 			if (args.Length > 0)
 			{
-				string strStartDate = (string)args[0].ToString();
-				SetControlValue(DecoratorID + "SearchEdit_ebRegisterGroup", strStartDate);
+				string strRegisterGroup = args[0].ToString();
+				SetControlValue(DecoratorID + "SearchEdit_ebRegisterGroup", strRegisterGroup);
 			}
 
 			return result;
@@ -251,22 +251,22 @@ namespace Welririx.Cashiering
 			GridState state = FindGridState(sGridId);
 			if (state != null)
 			{	//get some cash registers
-				ICashRegisterCollection rollCollection =
+				ICashRegisterCollection cashRegisterCollection =
 					(ICashRegisterCollection)NewComponent("Welririx.Cashiering.CashRegisterCollection", CurrentUser);
-				if (rollCollection != null)
+				if (cashRegisterCollection != null)
 				{	//create some criteria for the load
 					DBOperativeCollection display = new DBOperativeCollection();
-					DBOperativeCollection wereClause = new DBOperativeCollection();
+					DBOperativeCollection whereClause = new DBOperativeCollection();
 					display.Add(new IDOperativeByCommonID("Cashiering", "CASHREGISTER"));
-					wereClause.Add(new IDOperativeByCommonID("Cashiering",
+					whereClause.Add(new IDOperativeByCommonID("Cashiering",
 						"CASHREGISTER.REGISTERGROUPSETUPKEY", ComparisonOperator.Equal,
 						registerGroupSetupKey));
 					
 					//load the registers for this group
-					result = rollCollection.Load(display, wereClause);
+					result = cashRegisterCollection.Load(display, whereClause);
 					if (result.IsSuccess)
 					{
-						foreach (ICashRegister iReg in rollCollection)
+						foreach (ICashRegister iReg in cashRegisterCollection)
 						{	//get a collection of the rows in the grid
 							DataRowCollection grdRows = state.Data.Table.Rows;
 							//go through each row in the grid
@@ -292,24 +292,24 @@ namespace Welririx.Cashiering
 				Grid grdSearch = (Grid)FindControl(sGridId);
 				if (grdSearch != null)
 				{	//get some cash registers
-					ICashRegisterCollection rollCollection =
+					ICashRegisterCollection cashRegisterCollection =
 						(ICashRegisterCollection)NewComponent("Welririx.Cashiering.CashRegisterCollection", CurrentUser);
-					if (rollCollection != null)
+					if (cashRegisterCollection != null)
 					{	//create some criteria for the load
 						DBOperativeCollection display = new DBOperativeCollection();
-						DBOperativeCollection wereClause = new DBOperativeCollection();
+						DBOperativeCollection whereClause = new DBOperativeCollection();
 						display.Add(new IDOperativeByCommonID("Cashiering", "CASHREGISTER"));
-						wereClause.Add(new IDOperativeByCommonID("Cashiering",
+						whereClause.Add(new IDOperativeByCommonID("Cashiering",
 							"CASHREGISTER.REGISTERGROUPSETUPKEY", ComparisonOperator.Equal,
 							registerGroupSetupKey));
 					
 						//load the registers for this group
-						result = rollCollection.Load(display, wereClause);
+						result = cashRegisterCollection.Load(display, whereClause);
 						if (result.IsSuccess)
 						{
-							foreach (ICashRegister iReg in rollCollection)
+							foreach (ICashRegister iReg in cashRegisterCollection)
 							{	//get a collection of the rows in the grid
-								DataRowCollection grdRows = ((DataView)grdSearch.State.DataSource).Table.Rows;
+								DataRowCollection grdRows = grdSearch.State.DataSource.Table.Rows;
 								//go through each row in the grid
 								for (int i=0; i < grdRows.Count; i++)
 								{	//if we find this match
