@@ -64,10 +64,8 @@ namespace Welririx.Cashiering
             Result result = Result.Success;
 
             int nKey;
-            nKey = 1;
             // objKey must parse as an int. Otherwise an error result is returned and no window
-            // opens. The value 1 given to nKey is always overwritten by TryParse before it is
-            // used.
+            // opens.
             if ((objKey != null) && int.TryParse(objKey.ToString(), out nKey))
 			{
                 result += InitInfoViewer(nKey, m_Register);
@@ -341,9 +339,9 @@ namespace Welririx.Cashiering
 
             if (oRegInfo != null)
             {
-                DropDownBox oCheckDDB = (DropDownBox)FindControl((GetDecoratedName("ddbCheckMA")));
-                DropDownBox oDebitDDB = (DropDownBox)FindControl((GetDecoratedName("ddbDebitMA")));
-                DropDownBox oCreditDDB = (DropDownBox)FindControl((GetDecoratedName("ddbCreditMA")));
+                DropDownBox oCheckDDB = (DropDownBox)FindControl(GetDecoratedName("ddbCheckMA"));
+                DropDownBox oDebitDDB = (DropDownBox)FindControl(GetDecoratedName("ddbDebitMA"));
+                DropDownBox oCreditDDB = (DropDownBox)FindControl(GetDecoratedName("ddbCreditMA"));
 
                 if (oCheckDDB != null && oDebitDDB != null && oCreditDDB != null)
                 {
@@ -628,7 +626,7 @@ namespace Welririx.Cashiering
 
         public override Result DefaultUpdateRule()
         {
-            return base.DefaultUpdateRule(); ;
+            return base.DefaultUpdateRule();
         }
         public Result OnUpdateRegister()
         {
