@@ -21,7 +21,7 @@ namespace Welririx.Cashiering
     public class RegisterSearchApplet : InfoViewerApplet
     {
         /// <summary>
-        /// The shown code never reads this access path; access checks go through each group's
+        /// Nothing here reads this access path; access checks go through each group's
         /// AccessItem instead.
         /// </summary>
         const string m_sAccessPath = @"Cashiering/Register Groups/";
